@@ -167,7 +167,8 @@ namespace BravoBex
             {
                 Dispatcher.Invoke(new Action(() => { Progress.Value = 1; }));
                 Startup();
-                Close();
+                // The worker was started off the UI thread, so this handler runs on a pool thread.
+                Dispatcher.Invoke(new Action(Close));
             };
 
             worker.RunWorkerAsync();
