@@ -7,10 +7,11 @@ internal unsafe partial class Module1
     
     /// <summary>
     /// FixedAddressValueType keeps each of these statics at one address for the life of the app
-    /// domain, so native code can hold pointers to them.
+    /// domain, so native code can hold pointers to them. The exit lists are void**, each entry an
+    /// encoded delegate*&lt;void&gt;, since Mono aborts on a pointer to a function-pointer type.
     /// </summary>
     [FixedAddressValueType]
-    internal static delegate*<void>* __onexitend_app_domain;
+    internal static void** __onexitend_app_domain;
     
     [FixedAddressValueType]
     internal static void* ExitHandle;
@@ -22,7 +23,7 @@ internal unsafe partial class Module1
     internal static ulong __exit_list_size_app_domain;
     
     [FixedAddressValueType]
-    internal static delegate*<void>* __onexitbegin_app_domain;
+    internal static void** __onexitbegin_app_domain;
     
     [FixedAddressValueType]
     internal static int UnloadStarted;
@@ -212,6 +213,7 @@ internal unsafe partial class Module1
     [global::System.Security.SuppressUnmanagedCodeSecurity]
     internal static extern int g_variant_is_of_type(_GVariant* p0, _GVariantType* p1);
     
+    [global::System.Runtime.InteropServices.DllImport("libglib-2.0.so.0")]
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.PreserveSig | global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [global::System.Security.SuppressUnmanagedCodeSecurity]
     internal static extern void* g_bytes_get_data(_GBytes* p0, ulong* p1);
@@ -220,7 +222,7 @@ internal unsafe partial class Module1
     /// With an output size of 0 this returns the size needed; a return of 0 otherwise signals
     /// failure.
     /// </summary>
-    [global::System.Runtime.InteropServices.DllImport("", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [global::System.Runtime.InteropServices.DllImport("KERNEL32.dll", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint = "WideCharToMultiByte", SetLastError = true)]
     [global::System.Security.SuppressUnmanagedCodeSecurity]
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     internal static extern int WideCharToMultiByte(uint p0, uint p1, char* p2, int p3, sbyte* p4, int p5, sbyte* p6, int* p7);
@@ -260,7 +262,7 @@ internal unsafe partial class Module1
     [global::System.Security.SuppressUnmanagedCodeSecurity]
     internal static extern void delete(void* p0, ulong p1);
     
-    [global::System.Runtime.InteropServices.DllImport("", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [global::System.Runtime.InteropServices.DllImport("VCRUNTIME140.dll", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint = "__std_exception_copy", SetLastError = true)]
     [global::System.Security.SuppressUnmanagedCodeSecurity]
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     internal static extern void __std_exception_copy(__std_exception_data* p0, __std_exception_data* p1);
@@ -279,11 +281,12 @@ internal unsafe partial class Module1
     /// <summary>
     /// The data is copied, so the source buffer may be released after the call.
     /// </summary>
+    [global::System.Runtime.InteropServices.DllImport("libglib-2.0.so.0")]
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.PreserveSig | global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [global::System.Security.SuppressUnmanagedCodeSecurity]
     internal static extern _GBytes* g_bytes_new(void* p0, ulong p1);
     
-    [global::System.Runtime.InteropServices.DllImport("", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [global::System.Runtime.InteropServices.DllImport("ucrtbase.dll", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint = "memcpy", SetLastError = true)]
     [global::System.Security.SuppressUnmanagedCodeSecurity]
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     internal static extern void* memcpy(void* p0, void* p1, ulong p2);
@@ -308,7 +311,7 @@ internal unsafe partial class Module1
     [global::System.Security.SuppressUnmanagedCodeSecurity]
     internal static extern void FreeMemory(void* p0);
 
-    [global::System.Runtime.InteropServices.DllImport("", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [global::System.Runtime.InteropServices.DllImport("VCRUNTIME140.dll", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint = "__std_exception_destroy", SetLastError = true)]
     [global::System.Security.SuppressUnmanagedCodeSecurity]
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     internal static extern void __std_exception_destroy(__std_exception_data* p0);
@@ -357,6 +360,7 @@ internal unsafe partial class Module1
     [global::System.Security.SuppressUnmanagedCodeSecurity]
     internal static extern void frida_script_post(_FridaScript* p0, sbyte* p1, _GBytes* p2);
     
+    [global::System.Runtime.InteropServices.DllImport("libglib-2.0.so.0")]
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.PreserveSig | global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [global::System.Security.SuppressUnmanagedCodeSecurity]
     internal static extern void g_bytes_unref(_GBytes* p0);
@@ -397,17 +401,17 @@ internal unsafe partial class Module1
     [global::System.Security.SuppressUnmanagedCodeSecurity]
     internal static extern void* _getFiberPtrId();
 
-    [global::System.Runtime.InteropServices.DllImport("", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [global::System.Runtime.InteropServices.DllImport("ucrtbase.dll", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint = "_cexit", SetLastError = true)]
     [global::System.Security.SuppressUnmanagedCodeSecurity]
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     internal static extern void _cexit();
     
-    [global::System.Runtime.InteropServices.DllImport("", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [global::System.Runtime.InteropServices.DllImport("KERNEL32.dll", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint = "Sleep", SetLastError = true)]
     [global::System.Security.SuppressUnmanagedCodeSecurity]
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     internal static extern void Sleep(uint p0);
     
-    [global::System.Runtime.InteropServices.DllImport("", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [global::System.Runtime.InteropServices.DllImport("ucrtbase.dll", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint = "abort", SetLastError = true)]
     [global::System.Security.SuppressUnmanagedCodeSecurity]
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     internal static extern void abort();
@@ -416,22 +420,22 @@ internal unsafe partial class Module1
     [global::System.Security.SuppressUnmanagedCodeSecurity]
     internal static extern void __security_init_cookie();
     
-    [global::System.Runtime.InteropServices.DllImport("", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [global::System.Runtime.InteropServices.DllImport("VCRUNTIME140.dll", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint = "__FrameUnwindFilter", SetLastError = true)]
     [global::System.Security.SuppressUnmanagedCodeSecurity]
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     internal static extern int __FrameUnwindFilter(_EXCEPTION_POINTERS* p0);
     
-    [global::System.Runtime.InteropServices.DllImport("", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [global::System.Runtime.InteropServices.DllImport("VCRUNTIME140.dll", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint = "__current_exception_context", SetLastError = true)]
     [global::System.Security.SuppressUnmanagedCodeSecurity]
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     internal static extern void** __current_exception_context();
     
-    [global::System.Runtime.InteropServices.DllImport("", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [global::System.Runtime.InteropServices.DllImport("ucrtbase.dll", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint = "terminate", SetLastError = true)]
     [global::System.Security.SuppressUnmanagedCodeSecurity]
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     internal static extern void terminate();
     
-    [global::System.Runtime.InteropServices.DllImport("", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [global::System.Runtime.InteropServices.DllImport("VCRUNTIME140.dll", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint = "__current_exception", SetLastError = true)]
     [global::System.Security.SuppressUnmanagedCodeSecurity]
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     internal static extern void** __current_exception();
@@ -754,7 +758,7 @@ internal unsafe partial class Module1
             global::System.IntPtr e = global::System.Runtime.InteropServices.Marshal.AllocHGlobal(0x100);
             // The list head is stored encoded, so it must go through DecodePointer before it is
             // dereferenced. Begin equal to end means the list is empty.
-            bz = (delegate*<void>*)EncodePointer((void*)e);
+            bz = (void**)EncodePointer((void*)e);
             cd = bz;
             ca = 0x20;
             // The result is 1 only when the list was set up and 0 otherwise, unlike
@@ -772,7 +776,7 @@ internal unsafe partial class Module1
         if (BeginLoaderCheck() == t)
         {
             global::System.IntPtr e = global::System.Runtime.InteropServices.Marshal.AllocHGlobal(0x100);
-            __onexitbegin_app_domain = (delegate*<void>*)EncodePointer((void*)e);
+            __onexitbegin_app_domain = (void**)EncodePointer((void*)e);
             __onexitend_app_domain = __onexitbegin_app_domain;
             // This capacity counts entries, not bytes, and must match the 0x100-byte allocation
             // above: 0x20 entries of 8 bytes each.

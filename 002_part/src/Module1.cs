@@ -1,0 +1,202 @@
+using System.Runtime.CompilerServices;
+
+internal unsafe partial class Module1
+{
+    /// <summary>
+    /// The module's own exit list, set up by _initatexit_m as the __onexit*_app_domain statics
+    /// are for the app domain: begin and end are stored encoded, and ca counts entries.
+    /// </summary>
+    [FixedAddressValueType]
+    internal static void** bz;
+
+    [FixedAddressValueType]
+    internal static void** cd;
+
+    [FixedAddressValueType]
+    internal static ulong ca;
+
+    /// <summary>
+    /// How many starts of the module are not yet undone; fz() runs when it falls back to 0.
+    /// </summary>
+    internal static int cm;
+
+    /// <summary>
+    /// Start-up has run to its end.
+    /// </summary>
+    internal static bool cj;
+
+    /// <summary>
+    /// cl, cr, co: the per-process part, the native part, and the native part from the module
+    /// constructor are initialised. Only native start-up sets them; RunFinalExit clears them.
+    /// </summary>
+    internal static bool cl;
+
+    internal static bool cr;
+
+    internal static bool co;
+
+    internal static uint __scrt_native_dllmain_reason;
+
+    internal static __scrt_native_startup_state __scrt_current_native_startup_state;
+
+    /// <summary>
+    /// Starts the module when the assembly loads.
+    /// </summary>
+    [ModuleInitializer]
+    internal static void StartModule()
+    {
+        global::CrtImplementationDetails.LanguageSupport e;
+        CreateHandle(&e);
+        try
+        {
+            InitializeModule(&e);
+        }
+        finally
+        {
+            ReleaseHandle(&e);
+        }
+    }
+
+    /// <summary>
+    /// The start-up steps, each under its own error message.
+    /// </summary>
+    internal static void fw(global::CrtImplementationDetails.LanguageSupport* e)
+    {
+        OnAppDomainInitFailed(e);
+        _initatexit_m();
+        _initatexit_app_domain();
+        OnUnloadRegistrationFailed(e);
+        UnloadRegistered = 1;
+        cj = true;
+    }
+
+    /// <summary>
+    /// The default-domain step: runs the default domain's callback, with no cookie, in this domain.
+    /// </summary>
+    internal static void fi()
+    {
+        KeepAliveCookie(null);
+    }
+
+    /// <summary>
+    /// The final shutdown: runs the module's exit list while it has one, then leaves the flags
+    /// as they were before start-up.
+    /// </summary>
+    internal static void fz()
+    {
+        if (ShouldRunNativeShutdown())
+        {
+            RunFinalExit(null);
+        }
+        ResetUnloadRegistered();
+        ResetUnloadStarted();
+        ResetRegistrationProgress();
+        ResetStartupProgress();
+        ResetExitProgress();
+        ResetShutdownProgress();
+    }
+
+    /// <summary>
+    /// The per-process part is the module's own exit list.
+    /// </summary>
+    internal static bool fe()
+    {
+        return bz != null;
+    }
+
+    /// <summary>
+    /// A module with a native part is not IL-only.
+    /// </summary>
+    internal static bool ff()
+    {
+        typeof(global::CrtImplementationDetails.ThisModule).Module.GetPEKind(out global::System.Reflection.PortableExecutableKinds kind, out _);
+        return (kind & global::System.Reflection.PortableExecutableKinds.ILOnly) == 0;
+    }
+
+    /// <summary>
+    /// Keeps value as the loader-lock object; SetExitHandle has cleared ExitHandle first.
+    /// </summary>
+    internal static void el(object value)
+    {
+        ExitHandle = global::System.Runtime.InteropServices.GCHandle.ToIntPtr(global::System.Runtime.InteropServices.GCHandle.Alloc(value)).ToPointer();
+    }
+
+    /// <summary>
+    /// The loader-lock object, or null when there is no handle.
+    /// </summary>
+    internal static object em()
+    {
+        global::System.ValueType e = GetExitHandleTarget();
+        return e == null ? null : ((global::System.Runtime.InteropServices.GCHandle)e).Target;
+    }
+
+    /// <summary>
+    /// Frees the loader-lock handle, so that HasExitHandle is false.
+    /// </summary>
+    internal static void en()
+    {
+        global::System.ValueType e = GetExitHandleTarget();
+        if (e != null)
+        {
+            ((global::System.Runtime.InteropServices.GCHandle)e).Free();
+            ExitHandle = null;
+        }
+    }
+
+    internal static void _app_exit_callback()
+    {
+        RunExitList(ref __onexitbegin_app_domain, ref __onexitend_app_domain, ref __exit_list_size_app_domain);
+    }
+
+    internal static void _exit_callback()
+    {
+        RunExitList(ref bz, ref cd, ref ca);
+    }
+
+    /// <summary>
+    /// Runs the entries of an exit list set up by _initatexit_m or _initatexit_app_domain, last
+    /// first and each through DecodePointer, under the loader lock; then frees the list and drops
+    /// the loader reference that its set-up took. A list that was never set up is left alone.
+    /// </summary>
+    private static void RunExitList(ref void** begin, ref void** end, ref ulong size)
+    {
+        if (begin == null)
+        {
+            return;
+        }
+        IsLoaderLocked = TryEnterLoaderLock();
+        try
+        {
+            void** first = (void**)DecodePointer(begin);
+            for (void** e = (void**)DecodePointer(end); e > first;)
+            {
+                e--;
+                ((delegate*<void>)DecodePointer(*e))();
+            }
+            global::System.Runtime.InteropServices.Marshal.FreeHGlobal((global::System.IntPtr)first);
+            begin = null;
+            end = null;
+            size = 0;
+        }
+        finally
+        {
+            if (IsLoaderLocked)
+            {
+                TryExitLoaderLock();
+            }
+            ResetLoaderLocked();
+        }
+        EndLoaderCheck();
+    }
+}
+
+namespace System.Runtime.CompilerServices
+{
+    /// <summary>
+    /// The attribute that the compiler looks for; net48 does not have it.
+    /// </summary>
+    [global::System.AttributeUsage(global::System.AttributeTargets.Method, Inherited = false)]
+    internal sealed class ModuleInitializerAttribute : global::System.Attribute
+    {
+    }
+}
