@@ -58,7 +58,7 @@ internal unsafe partial class Module1
     }
 
     /// <summary>
-    /// The start-up steps, each under its own error message.
+    /// The start-up steps. A step that throws is reported with the last message stored in e.
     /// </summary>
     internal static void fw(global::CrtImplementationDetails.LanguageSupport* e)
     {
