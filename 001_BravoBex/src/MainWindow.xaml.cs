@@ -35,8 +35,8 @@ namespace BravoBex
             {
                 while (true)
                 {
-                    // Returns true only after a pass in which no Kill call succeeded, normally
-                    // because neither process was found; otherwise the check repeats every 500 ms.
+                    // Returns true only after a pass in which neither process was found, so one
+                    // that Kill could not end is waited for; the check repeats every 500 ms.
                     if (CheckProcess())
                     {
                         Update();
@@ -71,12 +71,12 @@ namespace BravoBex
                     try
                     {
                         process.Kill();
-                        // The flag is cleared only when Kill returns without throwing.
                         startFlag = false;
                     }
                     catch (Exception ex)
                     {
                         //自杀进程会抛异常,直接捕获      
+                        startFlag = false;
                     }
                 }
             }
@@ -94,6 +94,7 @@ namespace BravoBex
                     catch (Exception ex)
                     {
                         //自杀进程会抛异常,直接捕获      
+                        startFlag = false;
                     }
                 }
             }
@@ -124,6 +125,7 @@ namespace BravoBex
                 System.Threading.Thread.Sleep(2000);
                 if (files.Count > 0)
                 {
+                    bool failed = false;
                     int i = 0;
                     while (i < files.Count)
                     {
@@ -135,9 +137,10 @@ namespace BravoBex
                             Dispatcher.Invoke(new Action(() => { Progress.Value = (double)i / (double)files.Count; }));
 
                             string file = files[i];
-                            // The target drops every "\\Update" from the path, so
+                            // The target drops the leading Update folder from the path, so
                             // "C:\App\Update\lib\a.dll" is copied to "C:\App\lib\a.dll".
-                            string path = IO.Path.GetDirectoryName(file.Replace("\\Update", string.Empty));
+                            string target = IO.Path.Combine(IO.Directory.GetCurrentDirectory(), file.Substring(IO.Path.GetFullPath(root).Length));
+                            string path = IO.Path.GetDirectoryName(target);
 
                             if (!IO.Directory.Exists(path))
                             {
@@ -147,19 +150,21 @@ namespace BravoBex
                             // Any path containing "update.exe" is left uncopied.
                             if (file.IndexOf("update.exe") == -1)
                             {
-                                IO.File.Copy(file, file.Replace("\\Update", string.Empty), true);
+                                IO.File.Copy(file, target, true);
                             }
                         }
                         catch (Exception ex)
                         {
                             MessageBox.Show(ex.Message);
+                            failed = true;
                         }
 
                         i++;
                     }
 
-                    // When there are no files, the Update folder is left in place.
-                    DeleteFolder(root);
+                    // When there are no files, or a file failed to copy, the Update folder is left in place.
+                    if (!failed)
+                        DeleteFolder(root);
                 }
             };
 
