@@ -3,37 +3,39 @@ using System.Runtime.CompilerServices;
 internal unsafe partial class Module1
 {
     /// <summary>
-    /// The module's own exit list, set up by _initatexit_m as the __onexit*_app_domain statics
-    /// are for the app domain: begin and end are stored encoded, and ca counts entries.
+    /// The module's own exit list, set up by _initatexit_m as the __onexit*_app_domain statics are
+    /// for the app domain: begin and end are stored encoded, and __exit_list_size_m counts entries.
     /// </summary>
     [FixedAddressValueType]
-    internal static void** bz;
+    internal static void** __onexitbegin_m;
 
     [FixedAddressValueType]
-    internal static void** cd;
+    internal static void** __onexitend_m;
 
     [FixedAddressValueType]
-    internal static ulong ca;
+    internal static ulong __exit_list_size_m;
 
     /// <summary>
-    /// How many starts of the module are not yet undone; fz() runs when it falls back to 0.
+    /// How many starts of the module are not yet undone; RunFinalShutdown() runs when it falls back
+    /// to 0.
     /// </summary>
-    internal static int cm;
+    internal static int StartCount;
 
     /// <summary>
     /// Start-up has run to its end.
     /// </summary>
-    internal static bool cj;
+    internal static bool StartupComplete;
 
     /// <summary>
-    /// cl, cr, co: the per-process part, the native part, and the native part from the module
-    /// constructor are initialised. Only native start-up sets them; RunFinalExit clears them.
+    /// IsPerProcessInitialized, IsNativeInitialized, IsNativeInitializedByModule: the per-process
+    /// part, the native part, and the native part from the module constructor are initialised. Only
+    /// native start-up sets them; RunFinalExit clears them.
     /// </summary>
-    internal static bool cl;
+    internal static bool IsPerProcessInitialized;
 
-    internal static bool cr;
+    internal static bool IsNativeInitialized;
 
-    internal static bool co;
+    internal static bool IsNativeInitializedByModule;
 
     internal static uint __scrt_native_dllmain_reason;
 
@@ -60,20 +62,20 @@ internal unsafe partial class Module1
     /// <summary>
     /// The start-up steps. A step that throws is reported with the last message stored in e.
     /// </summary>
-    internal static void fw(global::CrtImplementationDetails.LanguageSupport* e)
+    internal static void RunStartupSteps(global::CrtImplementationDetails.LanguageSupport* e)
     {
         OnAppDomainInitFailed(e);
         _initatexit_m();
         _initatexit_app_domain();
         OnUnloadRegistrationFailed(e);
         UnloadRegistered = 1;
-        cj = true;
+        StartupComplete = true;
     }
 
     /// <summary>
     /// The default-domain step: runs the default domain's callback, with no cookie, in this domain.
     /// </summary>
-    internal static void fi()
+    internal static void InitializeDefaultDomain()
     {
         KeepAliveCookie(null);
     }
@@ -82,7 +84,7 @@ internal unsafe partial class Module1
     /// The final shutdown: runs the module's exit list while it has one, then leaves the flags
     /// as they were before start-up.
     /// </summary>
-    internal static void fz()
+    internal static void RunFinalShutdown()
     {
         if (ShouldRunNativeShutdown())
         {
@@ -99,15 +101,15 @@ internal unsafe partial class Module1
     /// <summary>
     /// The per-process part is the module's own exit list.
     /// </summary>
-    internal static bool fe()
+    internal static bool HasPerProcessPart()
     {
-        return bz != null;
+        return __onexitbegin_m != null;
     }
 
     /// <summary>
     /// A module with a native part is not IL-only.
     /// </summary>
-    internal static bool ff()
+    internal static bool HasNativePart()
     {
         typeof(global::CrtImplementationDetails.ThisModule).Module.GetPEKind(out global::System.Reflection.PortableExecutableKinds kind, out _);
         return (kind & global::System.Reflection.PortableExecutableKinds.ILOnly) == 0;
@@ -116,7 +118,7 @@ internal unsafe partial class Module1
     /// <summary>
     /// Keeps value as the loader-lock object; SetExitHandle has cleared ExitHandle first.
     /// </summary>
-    internal static void el(object value)
+    internal static void StoreExitHandle(object value)
     {
         ExitHandle = global::System.Runtime.InteropServices.GCHandle.ToIntPtr(global::System.Runtime.InteropServices.GCHandle.Alloc(value)).ToPointer();
     }
@@ -124,7 +126,7 @@ internal unsafe partial class Module1
     /// <summary>
     /// The loader-lock object, or null when there is no handle.
     /// </summary>
-    internal static object em()
+    internal static object GetLoaderLockObject()
     {
         global::System.ValueType e = GetExitHandleTarget();
         return e == null ? null : ((global::System.Runtime.InteropServices.GCHandle)e).Target;
@@ -133,7 +135,7 @@ internal unsafe partial class Module1
     /// <summary>
     /// Frees the loader-lock handle, so that HasExitHandle is false.
     /// </summary>
-    internal static void en()
+    internal static void FreeExitHandle()
     {
         global::System.ValueType e = GetExitHandleTarget();
         if (e != null)
@@ -150,7 +152,7 @@ internal unsafe partial class Module1
 
     internal static void _exit_callback()
     {
-        RunExitList(ref bz, ref cd, ref ca);
+        RunExitList(ref __onexitbegin_m, ref __onexitend_m, ref __exit_list_size_m);
     }
 
     /// <summary>

@@ -623,9 +623,9 @@ internal unsafe partial class Module1
     [global::System.Security.SecurityCritical]
     internal static unsafe void SetExitHandle(object value)
     {
-        // ExitHandle is null by the time el(value) runs.
+        // ExitHandle is null by the time StoreExitHandle(value) runs.
         ExitHandle = null;
-        el(value);
+        StoreExitHandle(value);
     }
 
     
@@ -635,8 +635,8 @@ internal unsafe partial class Module1
     internal static bool HasExitHandle()
     {
         int e;
-        // The result depends only on em(), not on ExitHandle directly.
-        if (em() == null)
+        // The result depends only on GetLoaderLockObject(), not on ExitHandle directly.
+        if (GetLoaderLockObject() == null)
         {
             e = 0;
         }
@@ -668,11 +668,11 @@ internal unsafe partial class Module1
     internal static void ReleaseLoaderRef()
     {
         // Each release must match an earlier acquire. An extra release takes the depth from 0 to
-        // -1, and en() is then not called again until the count returns to exactly 0.
+        // -1, and FreeExitHandle() is then not called again until the count returns to exactly 0.
         LoaderDepth = LoaderDepth + -1;
         if (LoaderDepth == 0)
         {
-            en();
+            FreeExitHandle();
         }
     }
 
@@ -680,9 +680,9 @@ internal unsafe partial class Module1
     [global::System.Security.SecurityCritical]
     internal static void EnterLoaderLock()
     {
-        // Monitor.Enter throws ArgumentNullException when em() returns null. TryEnterLoaderLock
-        // checks HasExitHandle first to avoid this.
-        global::System.Threading.Monitor.Enter(em());
+        // Monitor.Enter throws ArgumentNullException when GetLoaderLockObject() returns null.
+        // TryEnterLoaderLock checks HasExitHandle first to avoid this.
+        global::System.Threading.Monitor.Enter(GetLoaderLockObject());
     }
 
     [global::System.Security.SecurityCritical]
@@ -691,7 +691,7 @@ internal unsafe partial class Module1
     {
         // Monitor.Exit must run on the thread that entered; otherwise it throws
         // SynchronizationLockException.
-        global::System.Threading.Monitor.Exit(em());
+        global::System.Threading.Monitor.Exit(GetLoaderLockObject());
     }
 
     
@@ -758,9 +758,9 @@ internal unsafe partial class Module1
             global::System.IntPtr e = global::System.Runtime.InteropServices.Marshal.AllocHGlobal(0x100);
             // The list head is stored encoded, so it must go through DecodePointer before it is
             // dereferenced. Begin equal to end means the list is empty.
-            bz = (void**)EncodePointer((void*)e);
-            cd = bz;
-            ca = 0x20;
+            __onexitbegin_m = (void**)EncodePointer((void*)e);
+            __onexitend_m = __onexitbegin_m;
+            __exit_list_size_m = 0x20;
             // The result is 1 only when the list was set up and 0 otherwise, unlike
             // _initatexit_app_domain, which always returns 1.
             t = 1;
@@ -843,9 +843,10 @@ internal unsafe partial class Module1
     internal static bool ShouldRunNativeShutdown()
     {
         int e;
-        // && binds tighter than ||, so this reads as (fe() && !cl) || (ff() && !cr && state ==
+        // && binds tighter than ||, so this reads as (HasPerProcessPart() &&
+        // !IsPerProcessInitialized) || (HasNativePart() && !IsNativeInitialized && state ==
         // default). The startup-state test applies only to the second branch.
-        if (fe() && !cl || ff() && !cr && __scrt_current_native_startup_state == default(__scrt_native_startup_state))
+        if (HasPerProcessPart() && !IsPerProcessInitialized || HasNativePart() && !IsNativeInitialized && __scrt_current_native_startup_state == default(__scrt_native_startup_state))
         {
             e = 1;
         }
@@ -859,7 +860,7 @@ internal unsafe partial class Module1
     [return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
     internal static bool IsStartupComplete()
     {
-        return cj;
+        return StartupComplete;
     }
 
     internal static void ResetUnloadRegistered()
@@ -902,9 +903,10 @@ internal unsafe partial class Module1
     internal static unsafe void OnAppDomainInitFailed(global::CrtImplementationDetails.LanguageSupport* e)
     {
         // e is read as a StringHandle, so the first 8 bytes of LanguageSupport must hold the
-        // GCHandle of the error string. The message is stored before fi() runs.
+        // GCHandle of the error string. The message is stored before InitializeDefaultDomain()
+        // runs.
         SetErrorMessage((StringHandle*) e, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
-        fi();
+        InitializeDefaultDomain();
     }
 
     
@@ -929,17 +931,18 @@ internal unsafe partial class Module1
     [global::System.Security.SecurityCritical]
     internal static unsafe int RunFinalExit(void* cookie)
     {
-        // _exit_callback runs before the flags are cleared. _cexit runs only when co is set, and
-        // clearing co afterwards keeps a second call from running it again. This always returns 0.
+        // _exit_callback runs before the flags are cleared. _cexit runs only when
+        // IsNativeInitializedByModule is set, and clearing IsNativeInitializedByModule afterwards
+        // keeps a second call from running it again. This always returns 0.
         _exit_callback();
-        cl = false;
-        if (co)
+        IsPerProcessInitialized = false;
+        if (IsNativeInitializedByModule)
         {
             _cexit();
             __scrt_current_native_startup_state = default(__scrt_native_startup_state);
-            co = false;
+            IsNativeInitializedByModule = false;
         }
-        cr = false;
+        IsNativeInitialized = false;
         return 0;
     }
 
@@ -957,14 +960,14 @@ internal unsafe partial class Module1
         // UnloadRegistered is 0 the call does nothing at all.
         if (UnloadRegistered != 0 && global::System.Threading.Interlocked.Exchange(ref UnloadStarted, 1) == 0)
         {
-            // The decrement is taken before the app exit callback runs, and fz() runs after that
-            // callback only when this call brought cm to zero. For example, with cm at 2 the first
-            // call leaves 1 and skips fz().
-            bool e = global::System.Threading.Interlocked.Decrement(ref cm) == 0;
+            // The decrement is taken before the app exit callback runs, and RunFinalShutdown() runs
+            // after that callback only when this call brought StartCount to zero. For example, with
+            // StartCount at 2 the first call leaves 1 and skips RunFinalShutdown().
+            bool e = global::System.Threading.Interlocked.Decrement(ref StartCount) == 0;
             RunAppExitCallback();
             if (e)
             {
-                fz();
+                RunFinalShutdown();
             }
         }
     }
@@ -978,11 +981,11 @@ internal unsafe partial class Module1
         {
             // This mirrors OnModuleUnload but has no UnloadStarted guard, so it runs each time it
             // is called, including during a failed load.
-            bool v = global::System.Threading.Interlocked.Decrement(ref cm) == 0;
+            bool v = global::System.Threading.Interlocked.Decrement(ref StartCount) == 0;
             RunAppExitCallback();
             if (v)
             {
-                fz();
+                RunFinalShutdown();
             }
         }
         catch (global::System.Exception t)
@@ -1018,8 +1021,9 @@ internal unsafe partial class Module1
         global::System.Runtime.CompilerServices.RuntimeHelpers.PrepareConstrainedRegions();
         try
         {
-            // This generic message is written first so that a failure anywhere in fw(e) still
-            // reports a message; code that runs later may replace it through the same handle.
+            // This generic message is written first so that a failure anywhere in
+            // RunStartupSteps(e) still reports a message; code that runs later may replace it
+            // through the same handle.
             SetErrorMessage((StringHandle*) e, "The C++ module failed to load.\n");
             global::System.Runtime.CompilerServices.RuntimeHelpers.PrepareConstrainedRegions();
             try
@@ -1027,10 +1031,10 @@ internal unsafe partial class Module1
             }
             finally
             {
-                global::System.Threading.Interlocked.Increment(ref cm);
+                global::System.Threading.Interlocked.Increment(ref StartCount);
                 t = true;
             }
-            fw(e);
+            RunStartupSteps(e);
         }
         catch (global::System.Exception v)
         {

@@ -60,26 +60,26 @@ public unsafe class ModuleTests
     {
         Assert.True(Module1.IsStartupComplete());
         Assert.Equal(1, Module1.UnloadRegistered);
-        Assert.Equal(1, Module1.cm);
+        Assert.Equal(1, Module1.StartCount);
         Assert.Equal(0x20ul, Module1.__exit_list_size_app_domain);
-        Assert.Equal(0x20ul, Module1.ca);
+        Assert.Equal(0x20ul, Module1.__exit_list_size_m);
         Assert.True(Module1.DecodePointer(Module1.__onexitbegin_app_domain) != null);
-        Assert.True(Module1.DecodePointer(Module1.bz) != null);
+        Assert.True(Module1.DecodePointer(Module1.__onexitbegin_m) != null);
     }
 
     [Fact]
     public void UnloadRunsBothExitListsOnceLastFirstAndShutsTheModuleDown()
     {
         List<string> lines = RunInNewDomain(ArmExitLists);
-        Assert.Equal(new[] { "app second, cm=0", "app first, cm=0", "module, cm=0, locked=True", "after: cm=0, registered=0, lists freed, lock freed" }, lines);
+        Assert.Equal(new[] { "app second, StartCount=0", "app first, StartCount=0", "module, StartCount=0, locked=True", "after: StartCount=0, registered=0, lists freed, lock freed" }, lines);
     }
 
     private static void ArmExitLists()
     {
         Add(ref Module1.__onexitend_app_domain, &AppFirst);
         Add(ref Module1.__onexitend_app_domain, &AppSecond);
-        Add(ref Module1.cd, &ModuleExit);
-        AppDomain.CurrentDomain.DomainUnload += (s, e) => Record($"after: cm={Module1.cm}, registered={Module1.UnloadRegistered}, lists {(Module1.__onexitbegin_app_domain == null && Module1.bz == null ? "freed" : "kept")}, lock {(Module1.HasExitHandle() ? "kept" : "freed")}");
+        Add(ref Module1.__onexitend_m, &ModuleExit);
+        AppDomain.CurrentDomain.DomainUnload += (s, e) => Record($"after: StartCount={Module1.StartCount}, registered={Module1.UnloadRegistered}, lists {(Module1.__onexitbegin_app_domain == null && Module1.__onexitbegin_m == null ? "freed" : "kept")}, lock {(Module1.HasExitHandle() ? "kept" : "freed")}");
     }
 
     private static void Add(ref void** end, delegate*<void> entry)
@@ -91,31 +91,31 @@ public unsafe class ModuleTests
 
     private static void AppFirst()
     {
-        Record($"app first, cm={Module1.cm}");
+        Record($"app first, StartCount={Module1.StartCount}");
     }
 
     private static void AppSecond()
     {
-        Record($"app second, cm={Module1.cm}");
+        Record($"app second, StartCount={Module1.StartCount}");
     }
 
     private static void ModuleExit()
     {
-        Record($"module, cm={Module1.cm}, locked={Module1.IsLoaderLocked}");
+        Record($"module, StartCount={Module1.StartCount}, locked={Module1.IsLoaderLocked}");
     }
 
     [Fact]
     public void AFailedStartUpStepIsReportedWithItsMessageAndTheCountRolledBack()
     {
         List<string> lines = RunInNewDomain(StartWithoutAppExitList);
-        Assert.Equal(new[] { "ModuleLoadException: The C++ module failed to load while attempting to initialize the default appdomain.\n <- ArgumentException in _initatexit_m", "cm=1" }, lines);
+        Assert.Equal(new[] { "ModuleLoadException: The C++ module failed to load while attempting to initialize the default appdomain.\n <- ArgumentException in _initatexit_m", "StartCount=1" }, lines);
     }
 
     [Fact]
     public void AFailureWhileUndoingAFailedStartUpKeepsBothExceptions()
     {
         List<string> lines = RunInNewDomain(StartWithAppExitList);
-        Assert.Equal(new[] { "ModuleLoadExceptionHandlerException: A nested exception occurred after the primary exception that caused the C++ module to fail to load.\n <- ArgumentException in _initatexit_m + ArgumentException in _app_exit_callback", "cm=1" }, lines);
+        Assert.Equal(new[] { "ModuleLoadExceptionHandlerException: A nested exception occurred after the primary exception that caused the C++ module to fail to load.\n <- ArgumentException in _initatexit_m + ArgumentException in _app_exit_callback", "StartCount=1" }, lines);
     }
 
     private static void StartWithoutAppExitList()
@@ -158,7 +158,7 @@ public unsafe class ModuleTests
             Module1.ExitHandle = own;
             Module1.__onexitbegin_app_domain = appExitList;
         }
-        Record($"cm={Module1.cm}");
+        Record($"StartCount={Module1.StartCount}");
     }
 
     private static string Where(Exception x)
