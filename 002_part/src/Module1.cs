@@ -47,27 +47,28 @@ internal unsafe partial class Module1
     [ModuleInitializer]
     internal static void StartModule()
     {
-        global::CrtImplementationDetails.LanguageSupport e;
-        CreateHandle(&e);
+        global::CrtImplementationDetails.LanguageSupport languageSupport;
+        CreateHandle(&languageSupport);
         try
         {
-            InitializeModule(&e);
+            InitializeModule(&languageSupport);
         }
         finally
         {
-            ReleaseHandle(&e);
+            ReleaseHandle(&languageSupport);
         }
     }
 
     /// <summary>
-    /// The start-up steps. A step that throws is reported with the last message stored in e.
+    /// The start-up steps. A step that throws is reported with the last message stored in
+    /// languageSupport.
     /// </summary>
-    internal static void RunStartupSteps(global::CrtImplementationDetails.LanguageSupport* e)
+    internal static void RunStartupSteps(global::CrtImplementationDetails.LanguageSupport* languageSupport)
     {
-        OnAppDomainInitFailed(e);
+        OnAppDomainInitFailed(languageSupport);
         _initatexit_m();
         _initatexit_app_domain();
-        OnUnloadRegistrationFailed(e);
+        OnUnloadRegistrationFailed(languageSupport);
         UnloadRegistered = 1;
         StartupComplete = true;
     }
@@ -128,8 +129,8 @@ internal unsafe partial class Module1
     /// </summary>
     internal static object GetLoaderLockObject()
     {
-        global::System.ValueType e = GetExitHandleTarget();
-        return e == null ? null : ((global::System.Runtime.InteropServices.GCHandle)e).Target;
+        global::System.ValueType handle = GetExitHandleTarget();
+        return handle == null ? null : ((global::System.Runtime.InteropServices.GCHandle)handle).Target;
     }
 
     /// <summary>
@@ -137,10 +138,10 @@ internal unsafe partial class Module1
     /// </summary>
     internal static void FreeExitHandle()
     {
-        global::System.ValueType e = GetExitHandleTarget();
-        if (e != null)
+        global::System.ValueType handle = GetExitHandleTarget();
+        if (handle != null)
         {
-            ((global::System.Runtime.InteropServices.GCHandle)e).Free();
+            ((global::System.Runtime.InteropServices.GCHandle)handle).Free();
             ExitHandle = null;
         }
     }
@@ -170,10 +171,10 @@ internal unsafe partial class Module1
         try
         {
             void** first = (void**)DecodePointer(begin);
-            for (void** e = (void**)DecodePointer(end); e > first;)
+            for (void** entry = (void**)DecodePointer(end); entry > first;)
             {
-                e--;
-                ((delegate*<void>)DecodePointer(*e))();
+                entry--;
+                ((delegate*<void>)DecodePointer(*entry))();
             }
             global::System.Runtime.InteropServices.Marshal.FreeHGlobal((global::System.IntPtr)first);
             begin = null;

@@ -451,45 +451,42 @@ internal unsafe partial class Module1
 
     
     [global::System.Security.SecuritySafeCritical]
-    internal static unsafe global::Frida.Device GetDevice(global::msclr.LockSlot* e)
+    internal static unsafe global::Frida.Device GetDevice(global::msclr.LockSlot* slot)
     {
         // The slot must hold a live handle whose target is a Device. A zeroed slot makes the
         // GCHandle conversion throw InvalidOperationException, and any other target type makes the
         // cast throw InvalidCastException.
-        global::System.IntPtr t = new global::System.IntPtr(*(long*)e);
-        global::System.Runtime.InteropServices.GCHandle v = (global::System.Runtime.InteropServices.GCHandle)t;
-        return (global::Frida.Device)v.Target;
+        global::System.Runtime.InteropServices.GCHandle handle = (global::System.Runtime.InteropServices.GCHandle)new global::System.IntPtr(*(long*)slot);
+        return (global::Frida.Device)handle.Target;
     }
 
     
     [global::System.Security.SecuritySafeCritical]
-    internal static unsafe global::Frida.Device GetDeviceForEvent(global::msclr.LockSlot* e)
+    internal static unsafe global::Frida.Device GetDeviceForEvent(global::msclr.LockSlot* slot)
     {
-        global::System.IntPtr t = new global::System.IntPtr(*(long*)e);
-        global::System.Runtime.InteropServices.GCHandle v = (global::System.Runtime.InteropServices.GCHandle)t;
-        return (global::Frida.Device)v.Target;
+        global::System.Runtime.InteropServices.GCHandle handle = (global::System.Runtime.InteropServices.GCHandle)new global::System.IntPtr(*(long*)slot);
+        return (global::Frida.Device)handle.Target;
     }
 
     
     [global::System.Diagnostics.DebuggerStepThrough]
     [global::System.Security.SecurityCritical]
-    internal static unsafe void FreeDeviceHandle(global::msclr.LockSlot* e)
+    internal static unsafe void FreeDeviceHandle(global::msclr.LockSlot* slot)
     {
         // Freeing lets the Device be collected. The slot is zeroed afterwards, so a later lookup
         // or a second free through this slot throws on the zero value and never reaches a handle
         // that has already been released.
-        global::System.IntPtr t = new global::System.IntPtr(*(long*)e);
-        global::System.Runtime.InteropServices.GCHandle v = (global::System.Runtime.InteropServices.GCHandle)t;
-        v.Free();
-        *(long*)e = 0;
+        global::System.Runtime.InteropServices.GCHandle handle = (global::System.Runtime.InteropServices.GCHandle)new global::System.IntPtr(*(long*)slot);
+        handle.Free();
+        *(long*)slot = 0;
     }
 
     
-    internal static unsafe void ReleaseNativeHandle(global::msclr.interop.details.DetailSlot* e)
+    internal static unsafe void ReleaseNativeHandle(global::msclr.interop.details.DetailSlot* slot)
     {
         // The slot is not cleared here, so this must run at most once for each pointer stored in
         // it.
-        FreeMemory((void*)*(long*)e);
+        FreeMemory((void*)*(long*)slot);
     }
 
     
@@ -500,31 +497,28 @@ internal unsafe partial class Module1
 
     
     [global::System.Security.SecuritySafeCritical]
-    internal static unsafe global::Frida.DeviceManager GetDeviceManager(global::msclr.HandleSlot* e)
+    internal static unsafe global::Frida.DeviceManager GetDeviceManager(global::msclr.HandleSlot* slot)
     {
-        global::System.IntPtr t = new global::System.IntPtr(*(long*)e);
-        global::System.Runtime.InteropServices.GCHandle v = (global::System.Runtime.InteropServices.GCHandle)t;
-        return (global::Frida.DeviceManager)v.Target;
+        global::System.Runtime.InteropServices.GCHandle handle = (global::System.Runtime.InteropServices.GCHandle)new global::System.IntPtr(*(long*)slot);
+        return (global::Frida.DeviceManager)handle.Target;
     }
 
     
     [global::System.Security.SecuritySafeCritical]
-    internal static unsafe global::Frida.DeviceManager GetDeviceManagerForEvent(global::msclr.HandleSlot* e)
+    internal static unsafe global::Frida.DeviceManager GetDeviceManagerForEvent(global::msclr.HandleSlot* slot)
     {
-        global::System.IntPtr t = new global::System.IntPtr(*(long*)e);
-        global::System.Runtime.InteropServices.GCHandle v = (global::System.Runtime.InteropServices.GCHandle)t;
-        return (global::Frida.DeviceManager)v.Target;
+        global::System.Runtime.InteropServices.GCHandle handle = (global::System.Runtime.InteropServices.GCHandle)new global::System.IntPtr(*(long*)slot);
+        return (global::Frida.DeviceManager)handle.Target;
     }
 
     
     [global::System.Diagnostics.DebuggerStepThrough]
     [global::System.Security.SecurityCritical]
-    internal static unsafe void FreeDeviceManagerHandle(global::msclr.HandleSlot* e)
+    internal static unsafe void FreeDeviceManagerHandle(global::msclr.HandleSlot* slot)
     {
-        global::System.IntPtr t = new global::System.IntPtr(*(long*)e);
-        global::System.Runtime.InteropServices.GCHandle v = (global::System.Runtime.InteropServices.GCHandle)t;
-        v.Free();
-        *(long*)e = 0;
+        global::System.Runtime.InteropServices.GCHandle handle = (global::System.Runtime.InteropServices.GCHandle)new global::System.IntPtr(*(long*)slot);
+        handle.Free();
+        *(long*)slot = 0;
     }
 
     
@@ -532,37 +526,34 @@ internal unsafe partial class Module1
     {
         // The message and data are converted to managed values before dispatch, so handlers
         // receive copies that do not depend on the native buffers after the callback returns.
-        global::Frida.ScriptMessageEventArgs e = new global::Frida.ScriptMessageEventArgs(global::Frida.Marshal.UTF8CStringToClrString(message), global::Frida.Marshal.BytesToClrArray(data));
-        GetScript((global::msclr.RefSlot*) user_data).OnMessage(GetScriptForEvent((global::msclr.RefSlot*)user_data), e);
+        global::Frida.ScriptMessageEventArgs args = new global::Frida.ScriptMessageEventArgs(global::Frida.Marshal.UTF8CStringToClrString(message), global::Frida.Marshal.BytesToClrArray(data));
+        GetScript((global::msclr.RefSlot*) user_data).OnMessage(GetScriptForEvent((global::msclr.RefSlot*)user_data), args);
     }
 
     
     [global::System.Security.SecuritySafeCritical]
-    internal static unsafe global::Frida.Script GetScript(global::msclr.RefSlot* e)
+    internal static unsafe global::Frida.Script GetScript(global::msclr.RefSlot* slot)
     {
-        global::System.IntPtr t = new global::System.IntPtr(*(long*)e);
-        global::System.Runtime.InteropServices.GCHandle v = (global::System.Runtime.InteropServices.GCHandle)t;
-        return (global::Frida.Script)v.Target;
+        global::System.Runtime.InteropServices.GCHandle handle = (global::System.Runtime.InteropServices.GCHandle)new global::System.IntPtr(*(long*)slot);
+        return (global::Frida.Script)handle.Target;
     }
 
     
     [global::System.Security.SecuritySafeCritical]
-    internal static unsafe global::Frida.Script GetScriptForEvent(global::msclr.RefSlot* e)
+    internal static unsafe global::Frida.Script GetScriptForEvent(global::msclr.RefSlot* slot)
     {
-        global::System.IntPtr t = new global::System.IntPtr(*(long*)e);
-        global::System.Runtime.InteropServices.GCHandle v = (global::System.Runtime.InteropServices.GCHandle)t;
-        return (global::Frida.Script)v.Target;
+        global::System.Runtime.InteropServices.GCHandle handle = (global::System.Runtime.InteropServices.GCHandle)new global::System.IntPtr(*(long*)slot);
+        return (global::Frida.Script)handle.Target;
     }
 
     
     [global::System.Diagnostics.DebuggerStepThrough]
     [global::System.Security.SecurityCritical]
-    internal static unsafe void FreeScriptHandle(global::msclr.RefSlot* e)
+    internal static unsafe void FreeScriptHandle(global::msclr.RefSlot* slot)
     {
-        global::System.IntPtr t = new global::System.IntPtr(*(long*)e);
-        global::System.Runtime.InteropServices.GCHandle v = (global::System.Runtime.InteropServices.GCHandle)t;
-        v.Free();
-        *(long*)e = 0;
+        global::System.Runtime.InteropServices.GCHandle handle = (global::System.Runtime.InteropServices.GCHandle)new global::System.IntPtr(*(long*)slot);
+        handle.Free();
+        *(long*)slot = 0;
     }
 
     
@@ -570,37 +561,34 @@ internal unsafe partial class Module1
     {
         // The native reason is cast by number, so the two enums must keep identical numeric
         // values.
-        global::Frida.SessionDetachedEventArgs e = new global::Frida.SessionDetachedEventArgs((global::Frida.SessionDetachReason)reason);
-        GetSession((global::msclr.GuardSlot*) user_data).OnDetached(GetSessionForEvent((global::msclr.GuardSlot*)user_data), e);
+        global::Frida.SessionDetachedEventArgs args = new global::Frida.SessionDetachedEventArgs((global::Frida.SessionDetachReason)reason);
+        GetSession((global::msclr.GuardSlot*) user_data).OnDetached(GetSessionForEvent((global::msclr.GuardSlot*)user_data), args);
     }
 
     
     [global::System.Security.SecuritySafeCritical]
-    internal static unsafe global::Frida.Session GetSession(global::msclr.GuardSlot* e)
+    internal static unsafe global::Frida.Session GetSession(global::msclr.GuardSlot* slot)
     {
-        global::System.IntPtr t = new global::System.IntPtr(*(long*)e);
-        global::System.Runtime.InteropServices.GCHandle v = (global::System.Runtime.InteropServices.GCHandle)t;
-        return (global::Frida.Session)v.Target;
+        global::System.Runtime.InteropServices.GCHandle handle = (global::System.Runtime.InteropServices.GCHandle)new global::System.IntPtr(*(long*)slot);
+        return (global::Frida.Session)handle.Target;
     }
 
     
     [global::System.Security.SecuritySafeCritical]
-    internal static unsafe global::Frida.Session GetSessionForEvent(global::msclr.GuardSlot* e)
+    internal static unsafe global::Frida.Session GetSessionForEvent(global::msclr.GuardSlot* slot)
     {
-        global::System.IntPtr t = new global::System.IntPtr(*(long*)e);
-        global::System.Runtime.InteropServices.GCHandle v = (global::System.Runtime.InteropServices.GCHandle)t;
-        return (global::Frida.Session)v.Target;
+        global::System.Runtime.InteropServices.GCHandle handle = (global::System.Runtime.InteropServices.GCHandle)new global::System.IntPtr(*(long*)slot);
+        return (global::Frida.Session)handle.Target;
     }
 
     
     [global::System.Diagnostics.DebuggerStepThrough]
     [global::System.Security.SecurityCritical]
-    internal static unsafe void FreeSessionHandle(global::msclr.GuardSlot* e)
+    internal static unsafe void FreeSessionHandle(global::msclr.GuardSlot* slot)
     {
-        global::System.IntPtr t = new global::System.IntPtr(*(long*)e);
-        global::System.Runtime.InteropServices.GCHandle v = (global::System.Runtime.InteropServices.GCHandle)t;
-        v.Free();
-        *(long*)e = 0;
+        global::System.Runtime.InteropServices.GCHandle handle = (global::System.Runtime.InteropServices.GCHandle)new global::System.IntPtr(*(long*)slot);
+        handle.Free();
+        *(long*)slot = 0;
     }
 
     
@@ -612,8 +600,7 @@ internal unsafe partial class Module1
         // returned boxed, so callers must unbox it before use.
         if (ExitHandle != null)
         {
-            global::System.IntPtr e = new global::System.IntPtr(ExitHandle);
-            return (global::System.ValueType)global::System.Runtime.InteropServices.GCHandle.FromIntPtr(e);
+            return global::System.Runtime.InteropServices.GCHandle.FromIntPtr(new global::System.IntPtr(ExitHandle));
         }
         return null;
     }
@@ -634,17 +621,8 @@ internal unsafe partial class Module1
     [return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
     internal static bool HasExitHandle()
     {
-        int e;
         // The result depends only on GetLoaderLockObject(), not on ExitHandle directly.
-        if (GetLoaderLockObject() == null)
-        {
-            e = 0;
-        }
-        else
-        {
-            e = 1;
-        }
-        return (byte)e != 0;
+        return GetLoaderLockObject() != null;
     }
 
     [global::System.Security.SecurityCritical]
@@ -669,7 +647,7 @@ internal unsafe partial class Module1
     {
         // Each release must match an earlier acquire. An extra release takes the depth from 0 to
         // -1, and FreeExitHandle() is then not called again until the count returns to exactly 0.
-        LoaderDepth = LoaderDepth + -1;
+        LoaderDepth = LoaderDepth - 1;
         if (LoaderDepth == 0)
         {
             FreeExitHandle();
@@ -700,13 +678,13 @@ internal unsafe partial class Module1
     [return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
     internal static bool TryEnterLoaderLock()
     {
-        bool e = false;
+        bool entered = false;
         if (HasExitHandle())
         {
             EnterLoaderLock();
-            e = true;
+            entered = true;
         }
-        return e;
+        return entered;
     }
 
     
@@ -717,13 +695,13 @@ internal unsafe partial class Module1
     {
         // Callers should exit only when the matching TryEnterLoaderLock returned true. The check
         // here looks at the current state, not at whether this thread entered.
-        bool e = false;
+        bool exited = false;
         if (HasExitHandle())
         {
             ExitLoaderLock();
-            e = true;
+            exited = true;
         }
-        return e;
+        return exited;
     }
 
     
@@ -749,34 +727,32 @@ internal unsafe partial class Module1
     [global::System.Diagnostics.DebuggerStepThrough]
     internal static unsafe int _initatexit_m()
     {
-        bool v = true;
-        int t = 0;
-        if (BeginLoaderCheck() == v)
+        int result = 0;
+        if (BeginLoaderCheck())
         {
             // 0x100 bytes give room for 0x20 entries, since 256 / 8 = 32 function pointers of 8
             // bytes each. AllocHGlobal throws OutOfMemoryException instead of returning zero.
-            global::System.IntPtr e = global::System.Runtime.InteropServices.Marshal.AllocHGlobal(0x100);
+            global::System.IntPtr list = global::System.Runtime.InteropServices.Marshal.AllocHGlobal(0x100);
             // The list head is stored encoded, so it must go through DecodePointer before it is
             // dereferenced. Begin equal to end means the list is empty.
-            __onexitbegin_m = (void**)EncodePointer((void*)e);
+            __onexitbegin_m = (void**)EncodePointer((void*)list);
             __onexitend_m = __onexitbegin_m;
             __exit_list_size_m = 0x20;
             // The result is 1 only when the list was set up and 0 otherwise, unlike
             // _initatexit_app_domain, which always returns 1.
-            t = 1;
+            result = 1;
         }
-        return t;
+        return result;
     }
 
     [global::System.Security.SecurityCritical]
     [global::System.Diagnostics.DebuggerStepThrough]
     internal static unsafe int _initatexit_app_domain()
     {
-        bool t = true;
-        if (BeginLoaderCheck() == t)
+        if (BeginLoaderCheck())
         {
-            global::System.IntPtr e = global::System.Runtime.InteropServices.Marshal.AllocHGlobal(0x100);
-            __onexitbegin_app_domain = (void**)EncodePointer((void*)e);
+            global::System.IntPtr list = global::System.Runtime.InteropServices.Marshal.AllocHGlobal(0x100);
+            __onexitbegin_app_domain = (void**)EncodePointer((void*)list);
             __onexitend_app_domain = __onexitbegin_app_domain;
             // This capacity counts entries, not bytes, and must match the 0x100-byte allocation
             // above: 0x20 entries of 8 bytes each.
@@ -813,18 +789,9 @@ internal unsafe partial class Module1
     [return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
     internal static bool __scrt_is_safe_for_managed_code()
     {
-        int e;
         // The comparison is unsigned: reasons 0 and 1 give false, and every larger value gives
         // true.
-        if (__scrt_native_dllmain_reason > 1u)
-        {
-            e = 1;
-        }
-        else
-        {
-            e = 0;
-        }
-        return e != 0;
+        return __scrt_native_dllmain_reason > 1u;
     }
 
     
@@ -833,7 +800,7 @@ internal unsafe partial class Module1
     {
         // The boxed constant is a fresh object, so this call extends the lifetime of no caller
         // object. It always returns 0.
-        global::System.GC.KeepAlive((object) global::System.Int32.MaxValue);
+        global::System.GC.KeepAlive(global::System.Int32.MaxValue);
         return 0;
     }
 
@@ -842,19 +809,10 @@ internal unsafe partial class Module1
     [return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
     internal static bool ShouldRunNativeShutdown()
     {
-        int e;
         // && binds tighter than ||, so this reads as (HasPerProcessPart() &&
         // !IsPerProcessInitialized) || (HasNativePart() && !IsNativeInitialized && state ==
         // default). The startup-state test applies only to the second branch.
-        if (HasPerProcessPart() && !IsPerProcessInitialized || HasNativePart() && !IsNativeInitialized && __scrt_current_native_startup_state == default(__scrt_native_startup_state))
-        {
-            e = 1;
-        }
-        else
-        {
-            e = 0;
-        }
-        return (byte)e != 0;
+        return HasPerProcessPart() && !IsPerProcessInitialized || HasNativePart() && !IsNativeInitialized && __scrt_current_native_startup_state == default(__scrt_native_startup_state);
     }
 
     [return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
@@ -900,21 +858,21 @@ internal unsafe partial class Module1
 
     
     [global::System.Security.SecuritySafeCritical]
-    internal static unsafe void OnAppDomainInitFailed(global::CrtImplementationDetails.LanguageSupport* e)
+    internal static unsafe void OnAppDomainInitFailed(global::CrtImplementationDetails.LanguageSupport* languageSupport)
     {
-        // e is read as a StringHandle, so the first 8 bytes of LanguageSupport must hold the
-        // GCHandle of the error string. The message is stored before InitializeDefaultDomain()
-        // runs.
-        SetErrorMessage((StringHandle*) e, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
+        // languageSupport is read as a StringHandle, so the first 8 bytes of LanguageSupport must
+        // hold the GCHandle of the error string. The message is stored before
+        // InitializeDefaultDomain() runs.
+        SetErrorMessage((StringHandle*) languageSupport, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
         InitializeDefaultDomain();
     }
 
     
     [global::System.Diagnostics.DebuggerStepThrough]
     [global::System.Security.SecurityCritical]
-    internal static unsafe void OnUnloadRegistrationFailed(global::CrtImplementationDetails.LanguageSupport* e)
+    internal static unsafe void OnUnloadRegistrationFailed(global::CrtImplementationDetails.LanguageSupport* languageSupport)
     {
-        SetErrorMessage((StringHandle*) e, "The C++ module failed to load during registration for the unload events.\n");
+        SetErrorMessage((StringHandle*) languageSupport, "The C++ module failed to load during registration for the unload events.\n");
         // OnModuleUnload still runs later, but its body does nothing unless UnloadRegistered is
         // nonzero.
         RegisterUnloadHandler(new global::System.EventHandler(OnModuleUnload));
@@ -953,7 +911,7 @@ internal unsafe partial class Module1
     [global::System.Runtime.ConstrainedExecution.ReliabilityContract(global::System.Runtime.ConstrainedExecution.Consistency.WillNotCorruptState, global::System.Runtime.ConstrainedExecution.Cer.Success)]
     [global::System.Runtime.ConstrainedExecution.PrePrepareMethod]
     [global::System.Security.SecurityCritical]
-    internal static void OnModuleUnload(object A_0, global::System.EventArgs A_1)
+    internal static void OnModuleUnload(object sender, global::System.EventArgs e)
     {
         // Interlocked.Exchange lets exactly one caller run the body after registration. A repeated
         // or concurrent unload notification sees UnloadStarted already at 1 and returns. While
@@ -963,9 +921,9 @@ internal unsafe partial class Module1
             // The decrement is taken before the app exit callback runs, and RunFinalShutdown() runs
             // after that callback only when this call brought StartCount to zero. For example, with
             // StartCount at 2 the first call leaves 1 and skips RunFinalShutdown().
-            bool e = global::System.Threading.Interlocked.Decrement(ref StartCount) == 0;
+            bool isLastStart = global::System.Threading.Interlocked.Decrement(ref StartCount) == 0;
             RunAppExitCallback();
-            if (e)
+            if (isLastStart)
             {
                 RunFinalShutdown();
             }
@@ -975,56 +933,57 @@ internal unsafe partial class Module1
     [global::System.Diagnostics.DebuggerStepThrough]
     [global::System.Security.SecurityCritical]
     [global::System.Runtime.ConstrainedExecution.ReliabilityContract(global::System.Runtime.ConstrainedExecution.Consistency.WillNotCorruptState, global::System.Runtime.ConstrainedExecution.Cer.Success)]
-    internal static unsafe void HandleUnloadException(global::CrtImplementationDetails.LanguageSupport* e, global::System.Exception innerException)
+    internal static unsafe void HandleUnloadException(global::CrtImplementationDetails.LanguageSupport* languageSupport, global::System.Exception innerException)
     {
         try
         {
             // This mirrors OnModuleUnload but has no UnloadStarted guard, so it runs each time it
             // is called, including during a failed load.
-            bool v = global::System.Threading.Interlocked.Decrement(ref StartCount) == 0;
+            bool isLastStart = global::System.Threading.Interlocked.Decrement(ref StartCount) == 0;
             RunAppExitCallback();
-            if (v)
+            if (isLastStart)
             {
                 RunFinalShutdown();
             }
         }
-        catch (global::System.Exception t)
+        catch (global::System.Exception nestedException)
         {
             // The cleanup exception and the load failure that caused it are both kept, as inner
             // and nested exceptions.
-            ThrowNestedException(innerException, t);
+            ThrowNestedException(innerException, nestedException);
         }
     }
 
     [global::System.Security.SecurityCritical]
-    internal static unsafe global::CrtImplementationDetails.LanguageSupport* CreateHandle(global::CrtImplementationDetails.LanguageSupport* e)
+    internal static unsafe global::CrtImplementationDetails.LanguageSupport* CreateHandle(global::CrtImplementationDetails.LanguageSupport* languageSupport)
     {
-        AllocStringHandle((StringHandle*) e);
-        return e;
+        AllocStringHandle((StringHandle*) languageSupport);
+        return languageSupport;
     }
 
     [global::System.Security.SecurityCritical]
-    internal static unsafe void ReleaseHandle(global::CrtImplementationDetails.LanguageSupport* e)
+    internal static unsafe void ReleaseHandle(global::CrtImplementationDetails.LanguageSupport* languageSupport)
     {
-        FreeStringHandle((StringHandle*) e);
+        FreeStringHandle((StringHandle*) languageSupport);
     }
 
     [global::System.Runtime.ConstrainedExecution.ReliabilityContract(global::System.Runtime.ConstrainedExecution.Consistency.WillNotCorruptState, global::System.Runtime.ConstrainedExecution.Cer.Success)]
     [global::System.Security.SecurityCritical]
     [global::System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe void InitializeModule(global::CrtImplementationDetails.LanguageSupport* e)
+    internal static unsafe void InitializeModule(global::CrtImplementationDetails.LanguageSupport* languageSupport)
     {
-        bool t = false;
+        bool incremented = false;
         // The empty try with the work in its finally makes the counter increment and the flag set
         // happen together, because a finally block is not cut short by a thread abort on .NET
-        // Framework. The catch below relies on t to know whether the increment must be undone.
+        // Framework. The catch below relies on incremented to know whether the increment must be
+        // undone.
         global::System.Runtime.CompilerServices.RuntimeHelpers.PrepareConstrainedRegions();
         try
         {
             // This generic message is written first so that a failure anywhere in
-            // RunStartupSteps(e) still reports a message; code that runs later may replace it
-            // through the same handle.
-            SetErrorMessage((StringHandle*) e, "The C++ module failed to load.\n");
+            // RunStartupSteps(languageSupport) still reports a message; code that runs later may
+            // replace it through the same handle.
+            SetErrorMessage((StringHandle*) languageSupport, "The C++ module failed to load.\n");
             global::System.Runtime.CompilerServices.RuntimeHelpers.PrepareConstrainedRegions();
             try
             {
@@ -1032,67 +991,64 @@ internal unsafe partial class Module1
             finally
             {
                 global::System.Threading.Interlocked.Increment(ref StartCount);
-                t = true;
+                incremented = true;
             }
-            RunStartupSteps(e);
+            RunStartupSteps(languageSupport);
         }
-        catch (global::System.Exception v)
+        catch (global::System.Exception exception)
         {
             // The counter is rolled back only when the increment above really happened. If the
             // rollback itself throws, HandleUnloadException throws the nested exception and the
             // load exception below is never reached.
-            if (t)
+            if (incremented)
             {
-                HandleUnloadException(e, v);
+                HandleUnloadException(languageSupport, exception);
             }
             // Every failure leaves this method as a ModuleLoadException carrying the current
             // message and the original exception.
-            ThrowLoadException(GetErrorMessage((StringHandle*)e), v);
+            ThrowLoadException(GetErrorMessage((StringHandle*)languageSupport), exception);
         }
     }
 
     [global::System.Security.SecuritySafeCritical]
-    internal static unsafe string GetErrorMessage(StringHandle* e)
+    internal static unsafe string GetErrorMessage(StringHandle* slot)
     {
         // The target is null when no message has been set since the handle was allocated.
-        global::System.IntPtr t = new global::System.IntPtr(*(long*)e);
-        global::System.Runtime.InteropServices.GCHandle v = (global::System.Runtime.InteropServices.GCHandle)t;
-        return (string)v.Target;
+        global::System.Runtime.InteropServices.GCHandle handle = (global::System.Runtime.InteropServices.GCHandle)new global::System.IntPtr(*(long*)slot);
+        return (string)handle.Target;
     }
 
     [global::System.Security.SecurityCritical]
     [global::System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe StringHandle* SetErrorMessage(StringHandle* e, string t)
+    internal static unsafe StringHandle* SetErrorMessage(StringHandle* slot, string message)
     {
-        global::System.IntPtr v = new global::System.IntPtr(*(long*)e);
-        global::System.Runtime.InteropServices.GCHandle @as = (global::System.Runtime.InteropServices.GCHandle)v;
+        global::System.Runtime.InteropServices.GCHandle handle = (global::System.Runtime.InteropServices.GCHandle)new global::System.IntPtr(*(long*)slot);
         // The target is replaced in place, so the slot keeps the same handle value. The handle
         // must come from AllocStringHandle.
-        @as.Target = t;
-        return e;
+        handle.Target = message;
+        return slot;
     }
 
     [global::System.Security.SecurityCritical]
     [global::System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe void FreeStringHandle(StringHandle* e)
+    internal static unsafe void FreeStringHandle(StringHandle* slot)
     {
         // The slot is zeroed after Free, so a second free or a later read through it throws rather
         // than using a released handle.
-        global::System.IntPtr t = new global::System.IntPtr(*(long*)e);
-        global::System.Runtime.InteropServices.GCHandle v = (global::System.Runtime.InteropServices.GCHandle)t;
-        v.Free();
-        *(long*)e = 0;
+        global::System.Runtime.InteropServices.GCHandle handle = (global::System.Runtime.InteropServices.GCHandle)new global::System.IntPtr(*(long*)slot);
+        handle.Free();
+        *(long*)slot = 0;
     }
 
     [global::System.Security.SecuritySafeCritical]
     [global::System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe StringHandle* AllocStringHandle(StringHandle* e)
+    internal static unsafe StringHandle* AllocStringHandle(StringHandle* slot)
     {
         // A normal handle with a null target keeps whatever string is stored later alive until
         // FreeStringHandle runs. Each allocation must be matched by one free, or the handle leaks.
-        global::System.IntPtr t = (global::System.IntPtr) global::System.Runtime.InteropServices.GCHandle.Alloc(null);
-        *(long*)e = (long)t.ToPointer();
-        return e;
+        global::System.IntPtr handle = (global::System.IntPtr) global::System.Runtime.InteropServices.GCHandle.Alloc(null);
+        *(long*)slot = (long)handle.ToPointer();
+        return slot;
     }
 
     [global::System.Diagnostics.DebuggerStepThrough]
@@ -1105,13 +1061,13 @@ internal unsafe partial class Module1
     [global::System.Diagnostics.DebuggerStepThrough]
     internal static unsafe delegate*<void*> ResolveMethodPointer(delegate*<void*> methodToken)
     {
-        global::System.IntPtr e;
-        global::System.RuntimeMethodHandle t;
-        global::System.ModuleHandle v = GetThisModuleHandle();
+        global::System.IntPtr pointer;
+        global::System.RuntimeMethodHandle method;
+        global::System.ModuleHandle module = GetThisModuleHandle();
         // The argument carries a metadata token, not a callable address, and only its low 32 bits
         // are used. ResolveMethodHandle throws if the token does not name a method in this module.
-        t = v.ResolveMethodHandle((int)(nint)methodToken);
-        e = t.GetFunctionPointer();
-        return (delegate*<void*>)e.ToPointer();
+        method = module.ResolveMethodHandle((int)(nint)methodToken);
+        pointer = method.GetFunctionPointer();
+        return (delegate*<void*>)pointer.ToPointer();
     }
 }
