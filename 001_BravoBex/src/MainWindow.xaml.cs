@@ -9,7 +9,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Shapes;
-using System.Threading;
 using System.ComponentModel;
 
 namespace BravoBex
