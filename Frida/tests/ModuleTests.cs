@@ -10,7 +10,9 @@ using Xunit;
 /// <summary>
 /// The module's start-up, loader lock and shutdown. A scenario that changes the module's state
 /// runs in an app domain of its own and reports to a log kept in the test's domain. Mono starts
-/// a module once for each loaded file, so that domain loads a copy of the test's folder.
+/// a module once for each loaded file, so that domain loads a copy of the test's folder. Mono also
+/// lets another thread use the module while its start-up still runs, so xunit.runner.json runs
+/// the test classes one after another.
 /// </summary>
 public unsafe class ModuleTests
 {
